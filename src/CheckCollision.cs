@@ -100,7 +100,6 @@ public class CheckCollision : MonoBehaviour
             if (collisions[i].collider == collision.collider)
             {
                 collisions.RemoveAt(i);
-                i--;
             }
         }
 

@@ -110,6 +110,15 @@ public class MarbleCamera : MonoBehaviour
 				}
 				return;
 			}
+			// F3 enters the free camera from the orbit, holding the marble until F3 again.
+			if (Input.GetKeyDown(KeyCode.F3))
+			{
+				freeMode = true;
+				freePosition = base.transform.position;
+				marble.DisableControls();
+				overlayCamera.enabled = false;
+				return;
+			}
 			if (InputSystem.GetControl("Circle", false) > 0.5f && marble.hasShootPower)
 			{
 				// The rate shrinks as zoomT nears its end, and the 0.2 floor lets it actually
