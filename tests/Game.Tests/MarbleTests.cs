@@ -33,6 +33,30 @@ public class MarbleTests : GameTest
     }
 
     [Fact]
+    public void ContactsEndOnExitOrWhenNotRefreshedWithinATenthOfASecond()
+    {
+        var check = Make<CheckCollision>();
+        GameObject a = Make("A"), b = Make("B");
+        Frames(0.05f);
+        check.SendMessage("OnCollisionEnter", Contact(a, Vector3.up));
+        check.SendMessage("OnCollisionEnter", Contact(a, Vector3.up));
+        check.SendMessage("OnCollisionEnter", Contact(b, Vector3.right));
+        check.SendMessage("OnCollisionExit", Contact(a, Vector3.up));
+        Assert.True(check.isColliding);
+        Assert.Equal(Vector3.right, check.normal);
+        check.SendMessage("OnCollisionExit", Contact(b, Vector3.up));
+        Assert.False(check.isColliding);
+
+        check.SendMessage("OnCollisionStay", Contact(a, Vector3.up));
+        Frames(0.08f);
+        check.SendMessage("OnCollisionStay", Contact(a, Vector3.up));
+        Frames(0.08f);
+        Assert.True(check.isColliding);
+        Frames(0.05f);
+        Assert.False(check.isColliding);
+    }
+
+    [Fact]
     public void HoveringOpensTheGunAndHoldsTheMarbleOverTheGround()
     {
         Level level = PlayingLevel();
