@@ -200,7 +200,7 @@ namespace UnityEngine
             {
                 var copy = (GameObject)map[g];
                 foreach (Component c in g.components) CopyFields(c, map[c], map);
-                typeof(GameObject).GetProperty("transform").SetValue(copy, map[g.transform]);
+                copy.transform = (Transform)map[g.transform];
                 if (g != source) copy.transform.parentTransform = (Transform)map[g.transform.parentTransform];
                 copy.transform.children = g.transform.children.Select(ch => (Transform)map[ch]).ToList();
                 behaviours.AddRange(copy.components.OfType<MonoBehaviour>());

@@ -55,7 +55,7 @@ namespace UnityEngine
         [NonSerialized] internal bool isPrefab;
         bool active = true;
 
-        public Transform transform { get; private set; }
+        public Transform transform { get; internal set; }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
 

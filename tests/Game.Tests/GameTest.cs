@@ -12,7 +12,9 @@ public abstract class GameTest : IDisposable
 {
     static GameTest()
     {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
+        string saved = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saved);
+        AppDomain.CurrentDomain.ProcessExit += (sender, e) => { if (Directory.Exists(saved)) Directory.Delete(saved, true); };
     }
 
     protected GameTest()
