@@ -24,10 +24,15 @@ public class MarbleTests : GameTest
         Assert.True(body.velocity.x > 1f);
         Assert.InRange(body.velocity.z, -0.1f, 0.1f);
 
-        GameObject ground = Make("Ground");
-        level.marble.SendMessage("OnCollisionEnter", Contact(ground, Vector3.up));
+        var ground = Make<SonicSurface>(typeof(Collider));
+        ground.isForceField = true;
+        ground.material = ScriptableObject.CreateInstance<SonicMaterial>();
+        ground.material.jumpSound = new AudioClip();
+        level.marble.SendMessage("OnCollisionEnter", Contact(ground.gameObject, Vector3.up));
         Hold(KeyCode.Space, 0.05f);
         Assert.Equal(7.5f, body.velocity.y, 2);
+        Assert.Equal(ground.material.jumpSound, level.marble.jumpSource.lastOneShot);
+        Assert.InRange(level.marble.GetComponent<UpdateGlassPos>().glassMaterial.GetFloat("_RippleStrength"), 6f, 7.5f);
         // The ground touches the bottom panel, which dents in.
         Assert.NotEqual(Vector3.zero, level.marble.panels[19].transform.localPosition);
     }
