@@ -45,7 +45,6 @@ namespace UnityEngine
 
         static string Get(string key) => Prefs.TryGetValue(key, out string v) ? v : null;
 
-        public static bool HasKey(string key) => Prefs.ContainsKey(key);
         public static int GetInt(string key, int defaultValue) => Get(key) is string v ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
         public static float GetFloat(string key, float defaultValue) => Get(key) is string v ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
         public static string GetString(string key, string defaultValue) => Get(key) ?? defaultValue;

@@ -237,7 +237,6 @@ namespace UnityEngine
         public void Translate(Vector3 translation, Space relativeTo) =>
             position += relativeTo == Space.World ? translation : TransformDirection(translation);
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public Transform Find(string n) => children.FirstOrDefault(c => c.gameObject.name == n);
         public System.Collections.IEnumerator GetEnumerator() => children.ToList().GetEnumerator();

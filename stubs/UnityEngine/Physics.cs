@@ -68,8 +68,6 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool isTrigger { get; set; }
-
         public Rigidbody attachedRigidbody
         {
             get

@@ -15,7 +15,6 @@ namespace UnityEngine
         public void SetFloat(int nameID, float value) => SetFloat(Shader.names[nameID], value);
         public float GetFloat(string name) => values.TryGetValue(name, out object v) ? (float)v : 0;
         public void SetVector(string name, Vector4 value) => values[name] = value;
-        public Vector4 GetVector(string name) => values.TryGetValue(name, out object v) ? (Vector4)v : default;
     }
 
     public sealed class Shader : Object
@@ -134,8 +133,7 @@ namespace UnityEngine
     {
         public static bool visible { get; set; } = true;
         public static CursorLockMode lockState { get; set; }
-        public static Texture2D texture { get; private set; }
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) => Cursor.texture = texture;
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
     }
 
     public struct LayerMask
