@@ -70,7 +70,7 @@ namespace UnityEngine
     {
         static IEnumerable<FieldInfo> Fields(object obj) =>
             obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .Where(f => !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))));
+                .Where(Engine.IsSerialized);
 
         public static string ToJson(object obj)
         {

@@ -151,7 +151,7 @@ namespace UnityEngine
         }
 
         // Serialized fields: public ones and those marked [SerializeField], unless [NonSerialized].
-        static bool IsSerialized(FieldInfo f) =>
+        internal static bool IsSerialized(FieldInfo f) =>
             !f.IsStatic && !f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
 
         static bool IsSerializableClass(Type t) =>
