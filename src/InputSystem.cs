@@ -92,6 +92,11 @@ public class InputSystem : MonoBehaviour
         var swap = previousValues;
         previousValues = values;
         values = swap;
+        ReadValues();
+    }
+
+    void ReadValues()
+    {
         foreach (string axis in axes) {
             values[axis] = Strongest(KeyValue(axis + "+") - KeyValue(axis + "-"), axis);
         }
@@ -174,6 +179,8 @@ public class InputSystem : MonoBehaviour
     public static void SetKeyboardBinding(string identifier, string key)
     {
         instance.keyboardBindings[identifier] = key;
+        // Read again with the new key, so a key held while it is bound is not pressed next frame.
+        instance.ReadValues();
         PlayerPrefs.SetString("Binding " + identifier, key);
         PlayerPrefs.Save();
     }

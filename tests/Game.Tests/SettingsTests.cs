@@ -244,16 +244,28 @@ public class SettingsTests : GameTest
     [Fact]
     public void KeysAreRebindableAndGamepadConfigsAreChosenAndKept()
     {
-        StartInput();
-        var binding = Make<BindingEditor>();
+        Level level = PlayingLevel();
+        var row = Level.Make<MenuOption>("Jump Key", level.menu.transform, typeof(RectTransform), typeof(UnityEngine.UI.Text));
+        var binding = row.gameObject.AddComponent<BindingEditor>();
         binding.bindingIdentifier = "Cross";
+        row.callback.AddListener(binding.GrabKey);
+        level.menu.options = new[] { row };
         var config = Make<InputConfigAdjustment>();
-        Frames(0.05f);
+        Press(KeyCode.P);
         Assert.Equal("Space", binding.GetCurrentValue());
-        binding.GrabKey();
+        Press(KeyCode.Space);
         Assert.Equal("<press a key>", binding.GetCurrentValue());
-        Press(KeyCode.K);
+        // Held as a player holds a key: its binding is not a fresh press of the jump row.
+        Input.SetKey(KeyCode.K, true);
+        for (int i = 0; i < 6; i++) {
+            Engine.Step(1f / 60);
+            Assert.False(InputSystem.GetControlPressed("Cross", true));
+        }
+        Input.SetKey(KeyCode.K, false);
+        Frames(0.05f);
         Assert.Equal("K", binding.GetCurrentValue());
+        Press(KeyCode.K);
+        Assert.Equal("<press a key>", binding.GetCurrentValue());
         Assert.Equal("(none)", config.GetCurrentValue());
         config.AdjustRight();
         Assert.Equal("DualShock 4", config.GetCurrentValue());
