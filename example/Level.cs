@@ -51,6 +51,8 @@ public class Level
     public static Level Build()
     {
         var level = new Level();
+        // The project's fixed timestep, 500 physics steps a second; a saved timestep still wins.
+        Time.fixedDeltaTime = 1f / 500;
         level.mixer = new AudioMixer("MusicVolume", "EffectsVolume", "GameLowPassFreq");
 
         // Settings systems

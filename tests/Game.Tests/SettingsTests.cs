@@ -124,7 +124,8 @@ public class SettingsTests : GameTest
 
         Restart();
         OverlayCamera.normalTimeScale = 1;
-        StartInput();
+        Level.Build();
+        Frames(0.05f);
         Assert.Equal(1.25f, OverlayCamera.normalTimeScale);
         Assert.Equal(0.05f, Time.fixedDeltaTime);
 

@@ -221,6 +221,7 @@ public class WorldTests : GameTest
     [Fact]
     public void TheBossLosesHealthToBulletsAndItsOrbitingDronesDieWithIt()
     {
+        Level.Build();
         Player(new Vector3(0, 0, -30), 0.2f);
         var package = Make("Package");
         var cybur = Level.Make<Cybur>("Cybur", package.transform);
@@ -244,6 +245,9 @@ public class WorldTests : GameTest
         Assert.True(drone.orbit);
         Rigidbody shot = Object.FindObjectOfType<CyburBullet>().GetComponent<Rigidbody>();
         Assert.True(shot.velocity.z < -20);
+        // At the game's physics rate the drone circles the boss 16 units out.
+        Frames(5f);
+        Assert.InRange(Vector3.ProjectOnPlane(drone.transform.position - cybur.transform.position, Vector3.up).magnitude, 15f, 17f);
 
         cybur.SendMessage("OnCollisionEnter", Contact(bullet, Vector3.up));
         cybur.SendMessage("OnCollisionEnter", Contact(bullet, Vector3.up));
