@@ -46,7 +46,9 @@ public class CyburMusicStuff : MusicInterface
     public void UndoMusicStuff ()
     {
         mainMusic.GlobalFadeIn();
-        // Fades the boss track out while the main music comes back.
+        // Drops a boss track still waiting to start, and fades it out if it plays while the main
+        // music comes back.
+        CancelInvoke("DoMusicStuff2");
         globalFadeSpeed = -1f;
     }
 

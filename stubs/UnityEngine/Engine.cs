@@ -55,8 +55,7 @@ namespace UnityEngine
 
             foreach (Scheduled s in scheduled.Where(s => s.due <= Time.timeD + 1e-7 && s.frame < Time.frameCount).OrderBy(s => s.due).ToList())
             {
-                scheduled.Remove(s);
-                if (s.target) Call(s.target, s.method);
+                if (scheduled.Remove(s) && s.target) Call(s.target, s.method);
             }
 
             foreach (MonoBehaviour b in Live())
@@ -122,6 +121,9 @@ namespace UnityEngine
 
         internal static void Schedule(MonoBehaviour target, string method, float delay) =>
             scheduled.Add(new Scheduled { target = target, method = method, due = Time.timeD + delay, frame = Time.frameCount });
+
+        internal static void Unschedule(MonoBehaviour target, string method) =>
+            scheduled.RemoveAll(s => s.target == target && s.method == method);
 
         internal static void FlushDestroys()
         {

@@ -155,6 +155,7 @@ namespace UnityEngine
         [NonSerialized] internal bool awakened, started;
 
         public void Invoke(string methodName, float time) => Engine.Schedule(this, methodName, time);
+        public void CancelInvoke(string methodName) => Engine.Unschedule(this, methodName);
     }
 
     public class ScriptableObject : Object

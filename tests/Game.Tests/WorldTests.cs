@@ -292,6 +292,13 @@ public class WorldTests : GameTest
         Assert.Equal(0f, music.bossMusic.volume);
         Assert.Equal(1f, music.mainMusic.sources[0].volume);
 
+        Make<CyburMusicStuff2>().DoMusicStuff();
+        Frames(1f);
+        respawner.OnRespawn();
+        Frames(3f);
+        Assert.Equal(0f, music.bossMusic.volume);
+        Assert.Equal(1f, music.mainMusic.sources[0].volume);
+
         GameObject kept = respawner.currentPackage;
         respawner.currentCybur.health = 0;
         respawner.OnRespawn();
