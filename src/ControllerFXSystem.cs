@@ -96,7 +96,7 @@ public class ControllerFXSystem : MonoBehaviour
         DS4_Zero();
 
         // The worker leaves its loop after the current pass, which can take up to 100 ms, then
-        // resets the keyboard lights.
+        // zeroes the controller again and resets the keyboard lights.
         cfxtd.shouldTerminate = true;
     }
 
@@ -132,6 +132,7 @@ public class ControllerFXSystem : MonoBehaviour
             Thread.Sleep(100);
         }
 
+        DS4_Zero();
         wooting_rgb_reset();
     }
 

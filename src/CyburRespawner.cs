@@ -20,7 +20,7 @@ public class CyburRespawner : MonoBehaviour, HasOnRespawn
     {
         // A destroyed object compares equal to null in Unity, so this skips the callback after the
         // respawner is gone.
-        if (gameObject == null)
+        if (this == null)
             return;
 
         // Resets only while the boss is still alive; once it is beaten, the respawn leaves the

@@ -32,13 +32,13 @@ public class ForestDoor : MonoBehaviour
         }
         else if (targetRot < -rot)
         {
-            rot = Mathf.Min(targetRot, rot + speed * Time.deltaTime);
+            rot = Mathf.Min(-targetRot, rot + speed * Time.deltaTime);
             leftSide.localRotation = Quaternion.Euler(0, rot, 0);
 
             rot = rightSide.localRotation.eulerAngles.y;
             if (rot >= 180)
                 rot -= 360;
-            rot = Mathf.Max(-targetRot, rot - speed * Time.deltaTime);
+            rot = Mathf.Max(targetRot, rot - speed * Time.deltaTime);
             rightSide.localRotation = Quaternion.Euler(0, rot, 0);
         }
     }

@@ -78,6 +78,8 @@ public class QuadCopter : MonoBehaviour
             float angle;
             Vector3 axis;
             currentRotation.ToAngleAxis(out angle, out axis);
+            if (angle > 180f)
+                angle -= 360f;
             Vector3 currentAngularVelocity = body.angularVelocity;
 
             // Rights the drone toward identity rotation, with damping on spin.

@@ -30,6 +30,7 @@ public class ReflectionAdjustment : MonoBehaviour, Adjustment, HasMenuValue
             System.Type type = System.Type.GetType(componentName);
             if (type == null) {
                 Debug.Log("Reflection error: type could not be found!");
+                return;
             }
             fieldInfo = type.GetField(fieldName);
             componentToUse = null;
@@ -37,6 +38,7 @@ public class ReflectionAdjustment : MonoBehaviour, Adjustment, HasMenuValue
             Component component = referenceObject.GetComponent(componentName);
             if (component == null) {
                 Debug.Log("Reflection error: component could not be found!");
+                return;
             }
             fieldInfo = component.GetType().GetField(fieldName);
             componentToUse = isStatic ? null : component;

@@ -39,6 +39,9 @@ public class SnapBack : MonoBehaviour {
         // ToAngleAxis returns the angle in degrees, so angularSpring is scaled against degrees,
         // not radians.
         rotationError.ToAngleAxis(out rotationAngle, out rotationAxis);
+        // Past 180 the same rotation is shorter the other way round the axis.
+        if (rotationAngle > 180f)
+            rotationAngle -= 360f;
         Vector3 angularVelocity = GetComponent<Rigidbody>().angularVelocity;
         GetComponent<Rigidbody>().AddTorque(-rotationAxis * rotationAngle * angularSpring - angularVelocity * angularDamper);
     }
