@@ -71,8 +71,8 @@ public class MarbleCamera : MonoBehaviour
 		{
 			// Eases at 4 × speedMod per second. EnableOverride resets speedMod to 1, so
 			// SetSpeedMod must come after it.
-			base.transform.position = Vector3.Lerp(base.transform.position, overridePosition, 4f * Time.deltaTime * speedMod);
-			base.transform.rotation = Quaternion.Slerp(base.transform.rotation, overrideRotation, 4f * Time.deltaTime * speedMod);
+			transform.position = Vector3.Lerp(transform.position, overridePosition, 4f * Time.deltaTime * speedMod);
+			transform.rotation = Quaternion.Slerp(transform.rotation, overrideRotation, 4f * Time.deltaTime * speedMod);
 		}
 		else
 		{
@@ -82,26 +82,26 @@ public class MarbleCamera : MonoBehaviour
 			{
 				if (!lookIsFreeze)
 				{
-					base.transform.rotation = Quaternion.LookRotation(marble.transform.position - base.transform.position, Vector3.up);
+					transform.rotation = Quaternion.LookRotation(marble.transform.position - transform.position, Vector3.up);
 				}
 				return;
 			}
 			if (freeMode)
 			{
-				float num = InputSystem.GetControl("Yaw", false) * InputSystem.cameraSpeed;
-				float num2 = InputSystem.GetControl("Pitch", false) * InputSystem.cameraSpeed;
-				num += Input.GetAxis("Mouse X") * 0.2f * InputSystem.mouseSensitivity;
-				num2 += Input.GetAxis("Mouse Y") * 0.2f * InputSystem.mouseSensitivity;
-				float num3 = 3f;
-				yaw += num * num3 * Time.deltaTime;
-				pitch -= num2 * num3 * Time.deltaTime;
+				float freeYaw = InputSystem.GetControl("Yaw", false) * InputSystem.cameraSpeed;
+				float freePitch = InputSystem.GetControl("Pitch", false) * InputSystem.cameraSpeed;
+				freeYaw += Input.GetAxis("Mouse X") * 0.2f * InputSystem.mouseSensitivity;
+				freePitch += Input.GetAxis("Mouse Y") * 0.2f * InputSystem.mouseSensitivity;
+				float freeTurnSpeed = 3f;
+				yaw += freeYaw * freeTurnSpeed * Time.deltaTime;
+				pitch -= freePitch * freeTurnSpeed * Time.deltaTime;
 				pitch = Mathf.Clamp(pitch, -1.5f, 1.5f);
 				// yaw and pitch are in radians, and 57.29578 converts them to degrees.
-				Quaternion quaternion = Quaternion.Euler(57.29578f * pitch, 57.29578f * yaw, 0f);
-				freePosition += InputSystem.GetControl("Vertical", false) * 30f * Time.deltaTime * (quaternion * Vector3.forward);
-				freePosition += InputSystem.GetControl("Horizontal", false) * 30f * Time.deltaTime * (quaternion * Vector3.right);
-				base.transform.position = freePosition;
-				base.transform.rotation = quaternion;
+				Quaternion freeRotation = Quaternion.Euler(57.29578f * pitch, 57.29578f * yaw, 0f);
+				freePosition += InputSystem.GetControl("Vertical", false) * 30f * Time.deltaTime * (freeRotation * Vector3.forward);
+				freePosition += InputSystem.GetControl("Horizontal", false) * 30f * Time.deltaTime * (freeRotation * Vector3.right);
+				transform.position = freePosition;
+				transform.rotation = freeRotation;
 				if (Input.GetKeyDown(KeyCode.F3))
 				{
 					freeMode = false;
@@ -114,7 +114,7 @@ public class MarbleCamera : MonoBehaviour
 			if (Input.GetKeyDown(KeyCode.F3))
 			{
 				freeMode = true;
-				freePosition = base.transform.position;
+				freePosition = transform.position;
 				marble.DisableControls();
 				overlayCamera.enabled = false;
 				return;
@@ -132,27 +132,27 @@ public class MarbleCamera : MonoBehaviour
 			// With the defaults and zoomT 0.5, distance is 1.35 and offset is 0.45.
 			distance = regularDistance * (1f - zoomT) + zoomDistance * zoomT;
 			offset = 0.55f * (1f - zoomT) + zoomOffset * zoomT;
-			Quaternion quaternion2 = Quaternion.Euler(57.29578f * pitch, 57.29578f * yaw, 0f);
-			Vector3 position = marble.transform.position + quaternion2 * new Vector3(0f, offset, 0f);
-			Vector3 vector2 = quaternion2 * new Vector3(0f, 0f, 0f - distance);
-			Vector3 targetPosition = position + vector2;
+			Quaternion orbitRotation = Quaternion.Euler(57.29578f * pitch, 57.29578f * yaw, 0f);
+			Vector3 pivot = marble.transform.position + orbitRotation * new Vector3(0f, offset, 0f);
+			Vector3 toCamera = orbitRotation * new Vector3(0f, 0f, -distance);
+			Vector3 targetPosition = pivot + toCamera;
 			RaycastHit hitInfo;
-			float num4 = 0.001f;
+			float surfaceOffset = 0.001f;
 			int i = 0;
-			// Each hit slides the target onto the hit surface's plane, nudges it num4 off, and
-			// casts again. The cap of about 100 passes keeps corners from looping forever.
-			while (Physics.Raycast(position, targetPosition - position, out hitInfo, Vector3.Distance(targetPosition, position), -2305))
+			// Each hit slides the target onto the hit surface's plane, nudges it surfaceOffset off,
+			// and casts again. The cap of about 100 passes keeps corners from looping forever.
+			while (Physics.Raycast(pivot, targetPosition - pivot, out hitInfo, Vector3.Distance(targetPosition, pivot), -2305))
 			{
 				targetPosition += Vector3.Project(hitInfo.point - targetPosition, hitInfo.normal);
-				targetPosition += hitInfo.normal * num4;
-				vector2 = targetPosition - position;
+				targetPosition += hitInfo.normal * surfaceOffset;
+				toCamera = targetPosition - pivot;
 				i++;
 				if (i > 100)
 				{
 					break;
 				}
 			}
-			Vector3[] array = new Vector3[14]
+			Vector3[] probeDirections = new Vector3[]
 			{
 				Vector3.down,
 				Vector3.up,
@@ -169,47 +169,47 @@ public class MarbleCamera : MonoBehaviour
 				new Vector3(1f, -1f, -1f),
 				new Vector3(-1f, -1f, -1f)
 			};
-			float num5 = 0.05f;
-			int num6 = 0;
+			float clearance = 0.05f;
+			int pass = 0;
 			// Up to five passes push the camera 0.05 out from any surface near it along the 14
 			// probe directions. A pass with no hit ends the loop early.
-			while (num6 < 5)
+			while (pass < 5)
 			{
-				bool flag = false;
-				for (int j = 0; j < array.Length; j++)
+				bool pushed = false;
+				for (int j = 0; j < probeDirections.Length; j++)
 				{
-					// The ray is num4 shorter than num5, so a point just pushed to 0.05 from a
-					// surface does not hit that surface again.
-					if (Physics.Raycast(position + vector2, array[j], out hitInfo, num5 - num4))
+					// The ray is surfaceOffset shorter than clearance, so a point just pushed to 0.05
+					// from a surface does not hit that surface again.
+					if (Physics.Raycast(pivot + toCamera, probeDirections[j], out hitInfo, clearance - surfaceOffset))
 					{
-						flag = true;
-						vector2 = hitInfo.point + hitInfo.normal * num5 - position;
+						pushed = true;
+						toCamera = hitInfo.point + hitInfo.normal * clearance - pivot;
 					}
 				}
-				if (flag)
+				if (pushed)
 				{
-					num6++;
+					pass++;
 					continue;
 				}
 				break;
 			}
-			Vector3 normalized = -vector2.normalized;
-			Vector3 position2 = position + vector2;
-			Quaternion b = Quaternion.LookRotation(normalized, Vector3.up);
+			Vector3 lookDirection = -toCamera.normalized;
+			Vector3 cameraPosition = pivot + toCamera;
+			Quaternion cameraRotation = Quaternion.LookRotation(lookDirection, Vector3.up);
 			// The factor is deltaTime / looseness. At 0.001 it exceeds 1 and the camera snaps
 			// every frame. At 1, set when leaving override, it glides while looseness eases back
 			// to loosenessSetting.
-			base.transform.position = Vector3.Lerp(base.transform.position, position2, Time.deltaTime / looseness);
-			base.transform.rotation = Quaternion.Slerp(base.transform.rotation, b, Time.deltaTime / looseness);
+			transform.position = Vector3.Lerp(transform.position, cameraPosition, Time.deltaTime / looseness);
+			transform.rotation = Quaternion.Slerp(transform.rotation, cameraRotation, Time.deltaTime / looseness);
 			looseness = Mathf.Lerp(looseness, loosenessSetting, 5f * Time.deltaTime);
 			// Orbit input is applied after positioning, so it takes effect on the next frame.
-			float num7 = InputSystem.GetControl("Yaw", false) * InputSystem.cameraSpeed;
-			float num8 = InputSystem.GetControl("Pitch", false) * InputSystem.cameraSpeed;
-			num7 += Input.GetAxis("Mouse X") * 0.2f * InputSystem.mouseSensitivity;
-			num8 += Input.GetAxis("Mouse Y") * 0.2f * InputSystem.mouseSensitivity;
-			float num9 = 3f;
-			yaw += num7 * num9 * Time.deltaTime;
-			pitch -= num8 * num9 * Time.deltaTime;
+			float yawInput = InputSystem.GetControl("Yaw", false) * InputSystem.cameraSpeed;
+			float pitchInput = InputSystem.GetControl("Pitch", false) * InputSystem.cameraSpeed;
+			yawInput += Input.GetAxis("Mouse X") * 0.2f * InputSystem.mouseSensitivity;
+			pitchInput += Input.GetAxis("Mouse Y") * 0.2f * InputSystem.mouseSensitivity;
+			float turnSpeed = 3f;
+			yaw += yawInput * turnSpeed * Time.deltaTime;
+			pitch -= pitchInput * turnSpeed * Time.deltaTime;
 			// Clamped to ±1.5 rad, just short of straight up or down, where LookRotation with
 			// Vector3.up breaks down.
 			pitch = Mathf.Clamp(pitch, -1.5f, 1.5f);
@@ -245,7 +245,7 @@ public class MarbleCamera : MonoBehaviour
 	/// </summary>
 	public void EnableOverride()
 	{
-		EnableOverride(base.transform);
+		EnableOverride(transform);
 	}
 
 	public void SetSpeedMod(float sm)
@@ -255,8 +255,8 @@ public class MarbleCamera : MonoBehaviour
 
 	public void JumpCut()
 	{
-		base.transform.position = overridePosition;
-		base.transform.rotation = overrideRotation;
+		transform.position = overridePosition;
+		transform.rotation = overrideRotation;
 	}
 
 	public void SetLookMode(bool freeze)
