@@ -14,7 +14,7 @@ public class IonCell : MonoBehaviour
 
 	private void Start()
 	{
-		base.transform.Rotate(0f, UnityEngine.Random.value * 360f, 0f);
+		transform.Rotate(0f, Random.value * 360f, 0f);
 		// Values other than 1, 2, 5, 10 and 25 leave textColor at its default, transparent black.
 		if (value == 1)
 		{
@@ -38,10 +38,10 @@ public class IonCell : MonoBehaviour
 		}
 		// The second source sits on a new child added last, so GetChild(0) in PickUp still finds
 		// the prefab's own first child.
-		GameObject gameObject = new GameObject();
-		gameObject.transform.position = base.transform.position;
-		gameObject.transform.parent = base.transform;
-		secondSource = gameObject.AddComponent<AudioSource>();
+		GameObject secondSourceObject = new GameObject();
+		secondSourceObject.transform.position = transform.position;
+		secondSourceObject.transform.parent = transform;
+		secondSource = secondSourceObject.AddComponent<AudioSource>();
 		secondSource.outputAudioMixerGroup = GetComponent<AudioSource>().outputAudioMixerGroup;
 		secondSource.playOnAwake = false;
 		secondSource.clip = GetComponent<AudioSource>().clip;
@@ -52,47 +52,47 @@ public class IonCell : MonoBehaviour
 
 	private void Update()
 	{
-		base.transform.Rotate(0f, Time.deltaTime * 270f, 0f);
+		transform.Rotate(0f, Time.deltaTime * 270f, 0f);
 	}
 
 	private void OnTriggerEnter(Collider other)
 	{
 		if (!pickedUp)
 		{
-			IonInventory component = other.GetComponent<IonInventory>();
-			if (component != null && !component.placeMode)
+			IonInventory inventory = other.GetComponent<IonInventory>();
+			if (inventory != null && !inventory.placeMode)
 			{
 				// Set first, because the collider stays active after pickup and only this flag
 				// stops later triggers from scoring again.
 				pickedUp = true;
-				component.AddScore(value, textColor, base.transform.position);
+				inventory.AddScore(value, textColor, transform.position);
 				Invoke("PickUp", 0.1f);
-				int cellPitch = component.GetCellPitch();
-				AudioSource component2 = GetComponent<AudioSource>();
+				int cellPitch = inventory.GetCellPitch();
+				AudioSource source = GetComponent<AudioSource>();
 				// The two sources crossfade over the 12-step cycle, with the second an octave
 				// lower. At cellPitch 6 both get volume 0.15, at pitches 1.41 and 0.71.
-				component2.volume = 0.3f * Mathf.Pow(1f - (float)cellPitch / 12f, 1f);
-				component2.pitch = Mathf.Pow(2f, (float)cellPitch / 12f);
+				source.volume = 0.3f * Mathf.Pow(1f - cellPitch / 12f, 1f);
+				source.pitch = Mathf.Pow(2f, cellPitch / 12f);
 				// The 0.1 s delay matches the Invoke of PickUp, so the tone and the particle burst
 				// start together.
-				component2.PlayScheduled(AudioSettings.dspTime + 0.10000000149011612);
-				secondSource.volume = 0.3f * Mathf.Pow((float)cellPitch / 12f, 1f);
-				secondSource.pitch = Mathf.Pow(2f, ((float)cellPitch - 12f) / 12f);
-				secondSource.PlayScheduled(AudioSettings.dspTime + 0.10000000149011612);
+				source.PlayScheduled(AudioSettings.dspTime + 0.1f);
+				secondSource.volume = 0.3f * Mathf.Pow(cellPitch / 12f, 1f);
+				secondSource.pitch = Mathf.Pow(2f, (cellPitch - 12f) / 12f);
+				secondSource.PlayScheduled(AudioSettings.dspTime + 0.1f);
 			}
 		}
 	}
 
 	private void PickUp()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(particlePrefab);
-		gameObject.transform.position = base.transform.GetChild(0).position;
-		base.enabled = false;
+		GameObject particle = Instantiate(particlePrefab);
+		particle.transform.position = transform.GetChild(0).position;
+		enabled = false;
 		GetComponentInChildren<Renderer>().enabled = false;
-		FlyToMarble component = GetComponent<FlyToMarble>();
-		if (component != null)
+		FlyToMarble flyToMarble = GetComponent<FlyToMarble>();
+		if (flyToMarble != null)
 		{
-			component.enabled = false;
+			flyToMarble.enabled = false;
 		}
 	}
 }

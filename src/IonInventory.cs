@@ -43,28 +43,23 @@ public class IonInventory : MonoBehaviour
 		// Each key is checked on its own, so several keys pressed in one frame spawn several ions.
 		if (Input.GetKeyDown("1") || Input.GetKeyDown("joystick 1 button 2"))
 		{
-			GameObject obj = UnityEngine.Object.Instantiate(ion1Prefab);
-			PositionObject(obj);
+			PositionObject(Instantiate(ion1Prefab));
 		}
 		if (Input.GetKeyDown("2") || Input.GetKeyDown("joystick 1 button 3"))
 		{
-			GameObject obj2 = UnityEngine.Object.Instantiate(ion2Prefab);
-			PositionObject(obj2);
+			PositionObject(Instantiate(ion2Prefab));
 		}
 		if (Input.GetKeyDown("3") || Input.GetKeyDown("joystick 1 button 1"))
 		{
-			GameObject obj3 = UnityEngine.Object.Instantiate(ion5Prefab);
-			PositionObject(obj3);
+			PositionObject(Instantiate(ion5Prefab));
 		}
 		if (Input.GetKeyDown("4") || Input.GetKeyDown("joystick 1 button 6"))
 		{
-			GameObject obj4 = UnityEngine.Object.Instantiate(ion10Prefab);
-			PositionObject(obj4);
+			PositionObject(Instantiate(ion10Prefab));
 		}
 		if (Input.GetKeyDown("5") || Input.GetKeyDown("joystick 1 button 9"))
 		{
-			GameObject obj5 = UnityEngine.Object.Instantiate(ion25Prefab);
-			PositionObject(obj5);
+			PositionObject(Instantiate(ion25Prefab));
 		}
 	}
 
@@ -74,16 +69,16 @@ public class IonInventory : MonoBehaviour
 	/// </summary>
 	private void PositionObject(GameObject obj)
 	{
-		CheckCollision component = GetComponent<CheckCollision>();
-		if (component.isColliding)
+		CheckCollision collision = GetComponent<CheckCollision>();
+		if (collision.isColliding)
 		{
-			obj.transform.position = component.point;
-			obj.transform.rotation = Quaternion.FromToRotation(Vector3.up, component.normal);
+			obj.transform.position = collision.point;
+			obj.transform.rotation = Quaternion.FromToRotation(Vector3.up, collision.normal);
 			obj.transform.SetParent(placeGroup.transform);
 		}
 		else
 		{
-			obj.transform.position = base.transform.position - obj.GetComponent<SphereCollider>().center;
+			obj.transform.position = transform.position - obj.GetComponent<SphereCollider>().center;
 			obj.transform.SetParent(placeGroup.transform);
 		}
 	}
