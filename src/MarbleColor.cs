@@ -25,41 +25,41 @@ public class MarbleColor : MonoBehaviour
 	/// </summary>
 	private void Update()
 	{
-		float num = Mathf.Pow(currentColor.r, 2f);
-		float num2 = Mathf.Pow(currentColor.g, 2f);
-		float num3 = Mathf.Pow(currentColor.b, 2f);
-		float num4 = Mathf.Pow(targetColor.r, 2f);
-		float num5 = Mathf.Pow(targetColor.g, 2f);
-		float num6 = Mathf.Pow(targetColor.b, 2f);
-		float num7 = Time.deltaTime * colorSpeed;
-		float value = num4;
-		if (num4 > num + num7)
+		float currentR = Mathf.Pow(currentColor.r, 2f);
+		float currentG = Mathf.Pow(currentColor.g, 2f);
+		float currentB = Mathf.Pow(currentColor.b, 2f);
+		float targetR = Mathf.Pow(targetColor.r, 2f);
+		float targetG = Mathf.Pow(targetColor.g, 2f);
+		float targetB = Mathf.Pow(targetColor.b, 2f);
+		float maxStep = Time.deltaTime * colorSpeed;
+		float newR = targetR;
+		if (targetR > currentR + maxStep)
 		{
-			value = num + num7;
+			newR = currentR + maxStep;
 		}
-		else if (num4 < num - num7)
+		else if (targetR < currentR - maxStep)
 		{
-			value = num - num7;
+			newR = currentR - maxStep;
 		}
-		float value2 = num5;
-		if (num5 > num2 + num7)
+		float newG = targetG;
+		if (targetG > currentG + maxStep)
 		{
-			value2 = num2 + num7;
+			newG = currentG + maxStep;
 		}
-		else if (num5 < num2 - num7)
+		else if (targetG < currentG - maxStep)
 		{
-			value2 = num2 - num7;
+			newG = currentG - maxStep;
 		}
-		float value3 = num6;
-		if (num6 > num3 + num7)
+		float newB = targetB;
+		if (targetB > currentB + maxStep)
 		{
-			value3 = num3 + num7;
+			newB = currentB + maxStep;
 		}
-		else if (num6 < num3 - num7)
+		else if (targetB < currentB - maxStep)
 		{
-			value3 = num3 - num7;
+			newB = currentB - maxStep;
 		}
-		currentColor = new Color(Mathf.Pow(value, 0.5f), Mathf.Pow(value2, 0.5f), Mathf.Pow(value3, 0.5f));
+		currentColor = new Color(Mathf.Pow(newR, 0.5f), Mathf.Pow(newG, 0.5f), Mathf.Pow(newB, 0.5f));
 		material.SetColor("_EmissionColor", currentColor);
 		light.color = currentColor;
 		ControllerFXSystem.SetControllerColor(currentColor);
