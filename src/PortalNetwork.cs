@@ -17,7 +17,7 @@ public class PortalNetwork : MonoBehaviour
 	{
 		// IndexOf gives -1 for a portal not in the array; later indexing by selectedPortal would
 		// then throw.
-		this.selectedPortal = Array.IndexOf<PortalTrigger>(this.portals, portal);
+		this.selectedPortal = Array.IndexOf(this.portals, portal);
 	}
 
 	public void StartPortaling()
@@ -29,7 +29,7 @@ public class PortalNetwork : MonoBehaviour
 
 	public void NextPortal()
 	{
-		int num = this.selectedPortal;
+		int startPortal = this.selectedPortal;
 		do
 		{
 			this.selectedPortal++;
@@ -41,13 +41,13 @@ public class PortalNetwork : MonoBehaviour
 				this.selectedPortal = 0;
 			}
 		}
-		while (this.selectedPortal != num && !this.portals[this.selectedPortal].isActiveAndEnabled);
+		while (this.selectedPortal != startPortal && !this.portals[this.selectedPortal].isActiveAndEnabled);
 		this.UpdateNewPortal();
 	}
 
 	public void PrevPortal()
 	{
-		int num = this.selectedPortal;
+		int startPortal = this.selectedPortal;
 		do
 		{
 			this.selectedPortal--;
@@ -56,7 +56,7 @@ public class PortalNetwork : MonoBehaviour
 				this.selectedPortal = this.portals.Length - 1;
 			}
 		}
-		while (this.selectedPortal != num && !this.portals[this.selectedPortal].isActiveAndEnabled);
+		while (this.selectedPortal != startPortal && !this.portals[this.selectedPortal].isActiveAndEnabled);
 		this.UpdateNewPortal();
 	}
 
@@ -79,7 +79,7 @@ public class PortalNetwork : MonoBehaviour
 		this.marble.GetComponent<MarbleControl>().camera.SetPortalOverlay(false);
 		// Invoked by name, so renaming FinishEndPortaling breaks this. Ejecting stays set for this
 		// one second.
-		base.Invoke("FinishEndPortaling", 1f);
+		Invoke("FinishEndPortaling", 1f);
 	}
 
 	public void FinishEndPortaling()
@@ -89,7 +89,7 @@ public class PortalNetwork : MonoBehaviour
 		// Runs only once, so the logo appears 1.5 s after the first confirm.
 		if (this.firstTime)
 		{
-			base.Invoke("DisplayLevelLogo", 0.5f);
+			Invoke("DisplayLevelLogo", 0.5f);
 			this.firstTime = false;
 		}
 	}
