@@ -28,11 +28,11 @@ public class ShootPower : MonoBehaviour {
 		spheres = new List<GameObject>();
 		for(int i = 0; i < maxSpheres; i++)
 		{
-			GameObject newDot = Instantiate(aimDotPrefab) as GameObject;
+			GameObject newDot = Instantiate(aimDotPrefab);
 			newDot.SetActive(false);
 			spheres.Add(newDot);
 		}
-		crosshair = Instantiate(crosshairPrefab) as GameObject;
+		crosshair = Instantiate(crosshairPrefab);
 		crosshair.SetActive(false);
 	}
 
@@ -90,7 +90,7 @@ public class ShootPower : MonoBehaviour {
 				// Fires only on the press edge, so holding Triangle does not repeat.
 				if(wasFiring == false)
 				{
-					GameObject newProjectile = Instantiate(bulletPrefab) as GameObject;
+					GameObject newProjectile = Instantiate(bulletPrefab);
 					newProjectile.transform.position = origin;
 					newProjectile.GetComponent<Rigidbody>().velocity = velocity;
 					newProjectile.GetComponent<ShrinkDestroy>().SetScaleTimer(4);
