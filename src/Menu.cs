@@ -233,7 +233,7 @@ public class Menu : MonoBehaviour
 
         if(oldOffsetIndex != offsetIndex)
         {
-            // Starts the mouse cooldown checked at line 72.
+            // Starts the mouse cooldown checked above.
             offsetTimer = 0.2f;
         }
 
