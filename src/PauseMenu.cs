@@ -38,7 +38,7 @@ public class PauseMenu : MonoBehaviour
     private void OpenMenuAfter() {
         // worldPositionStays true keeps the clone at the marble's world pose, so Update eases it
         // in from there.
-        fakeMarble = Object.Instantiate<GameObject>(marbleModel, transform, true);
+        fakeMarble = Instantiate(marbleModel, transform, true);
         // UI layer so only the overlay camera draws the copy.
         SetLayerRecursively(fakeMarble, LayerMask.NameToLayer("UI"));
     }
