@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-7: the marble, its camera, respawns, portals, ions, modules and shooting.
+// The marble, its camera, respawns, portals, ions, modules and shooting.
 public class MarbleTests : GameTest
 {
     class RespawnCounter : HasOnRespawn

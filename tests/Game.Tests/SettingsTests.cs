@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Audio;
 using Xunit;
 
-// Jobs 8-13: pause and menus, and the sound, game, graphics, control and controller settings.
+// Pause and menus, and the sound, game, graphics, control and controller settings.
 public class SettingsTests : GameTest
 {
     [DllImport("DS4Lib")]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 14-23: puzzles, the boss and drones, music, titles and scenes, event helpers, scenery, HUD.
+// Puzzles, the boss and drones, music, titles and scenes, event helpers, scenery, HUD.
 public class WorldTests : GameTest
 {
     // A marble that never starts, for scripts that only look for a MarbleControl on a collider.
